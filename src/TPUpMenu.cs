@@ -175,7 +175,7 @@ public class TPUpMenu : MonoBehaviour {
     /// 初始化加成信息
     /// </summary>
     private void InitData() {
-        string[] data = PlayerPrefs.GetString("MyPlane" + TPCommonManager.s_MySelectPlaneId).Split(',');
+        string[] data = PlayerPrefs.GetString("MyPlane" + TPCommonManager.s_MySelectPlaneId, "0,0,0,0").Split(',');
         m_addLabel[0].text = string.Empty + TPDataManager.Instance().m_planeData[TPCommonManager.s_MySelectPlaneId].m_levelMoney[int.Parse(data[0])].fireAdd;
         m_addLabel[1].text = string.Empty + TPDataManager.Instance().m_planeData[TPCommonManager.s_MySelectPlaneId].m_levelMoney[int.Parse(data[1])].scoreAdd;
         m_addLabel[2].text = string.Empty + TPDataManager.Instance().m_planeData[TPCommonManager.s_MySelectPlaneId].m_levelMoney[int.Parse(data[2])].bombHit;
