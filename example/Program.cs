@@ -46,7 +46,7 @@ public static class StartScene
             return null;
         }
         path = path.Length == 0 ? tf.name : path + "/" + tf.name;
-        if (tf.name == nameOrPath || path.EndsWith("/" + nameOrPath))
+        if (tf.name == nameOrPath || path == nameOrPath || path.EndsWith("/" + nameOrPath))
         {
             return tf.gameObject;
         }
