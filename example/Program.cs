@@ -101,6 +101,8 @@ public static class StartScene
 
 public static class Program
 {
+    static readonly string s_usage = "commands: show, click NAME, type PATH TEXT, drag PATH X Y, wait SECONDS, pause, resume, quit";
+
     public static int Main(string[] args)
     {
         Console.OutputEncoding = Encoding.UTF8;
@@ -120,7 +122,15 @@ public static class Program
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
         {
-            OnCommand(line.Trim());
+            try
+            {
+                OnCommand(line.Trim());
+            }
+            catch (Exception ex) when (ex is FormatException || ex is IndexOutOfRangeException || ex is NullReferenceException)
+            {
+                // A mistyped command (no number, no label there) is answered, not fatal.
+                Console.WriteLine(s_usage);
+            }
             Engine.Step();
         }
         if (!Engine.QuitRequested)
@@ -176,6 +186,6 @@ public static class Program
                 }
                 return;
         }
-        Console.WriteLine("commands: show, click NAME, type PATH TEXT, drag PATH X Y, wait SECONDS, pause, resume, quit");
+        Console.WriteLine(s_usage);
     }
 }

@@ -43,10 +43,6 @@ public class TPDataManager
     /// </summary>
     public void MyItemData()
     {
-        if (m_itemDefine == null)
-        {
-            m_itemDefine = new Dictionary<int, TPPlaneItem>();
-        }
         // Item.txt: ID,Number
         foreach (string[] row in ReadTable("Item"))
         {
@@ -68,10 +64,6 @@ public class TPDataManager
     /// </summary>
     public void MyBossAward()
     {
-        if (m_bossAward == null)
-        {
-            m_bossAward = new Dictionary<string, TPBossAward>();
-        }
         // BossAward.txt: ID,Gold
         foreach (string[] row in ReadTable("BossAward"))
         {

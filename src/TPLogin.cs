@@ -101,6 +101,7 @@ public class TPLogin : MonoBehaviour {
         else
         {
             TPCommonManager.s_bossStyleCount = 5;
+            PlayerPrefs.SetInt("BossCount", 5);
             PlayerPrefs.SetString("LastTimeLogin", System.DateTime.Now.ToString("yyyyMMdd"));
         }
 

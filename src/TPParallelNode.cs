@@ -91,7 +91,7 @@ public class TPParallelNode : TPBehaviourTreeInternalNode
                     {
                         return E_BEHAVIOUR_STATUS.RUNNING;
                     }
-                    else if (m_colsOfType[i] == E_BEHAVIOUR_STATUS.FAILURE)
+                    else if (System.Array.IndexOf(m_colsOfType, E_BEHAVIOUR_STATUS.FAILURE) >= 0)
                     {
                         return E_BEHAVIOUR_STATUS.FAILURE;
                     }
@@ -101,7 +101,7 @@ public class TPParallelNode : TPBehaviourTreeInternalNode
                     }
 
                 case E_NODETYPE.SUCCESS_ON_ONE:
-                    if (m_colsOfType[i] == E_BEHAVIOUR_STATUS.SUCCESS)
+                    if (System.Array.IndexOf(m_colsOfType, E_BEHAVIOUR_STATUS.SUCCESS) >= 0)
                     {
                         return E_BEHAVIOUR_STATUS.SUCCESS;
                     }
@@ -119,7 +119,7 @@ public class TPParallelNode : TPBehaviourTreeInternalNode
                     {
                         return E_BEHAVIOUR_STATUS.RUNNING;
                     }
-                    else if (m_colsOfType[i] == E_BEHAVIOUR_STATUS.SUCCESS)
+                    else if (System.Array.IndexOf(m_colsOfType, E_BEHAVIOUR_STATUS.SUCCESS) >= 0)
                     {
                         return E_BEHAVIOUR_STATUS.FAILURE;
                     }
@@ -129,7 +129,7 @@ public class TPParallelNode : TPBehaviourTreeInternalNode
                     }
 
                 case E_NODETYPE.FAILURE_ON_ONE:
-                    if (m_colsOfType[i] == E_BEHAVIOUR_STATUS.FAILURE)
+                    if (System.Array.IndexOf(m_colsOfType, E_BEHAVIOUR_STATUS.FAILURE) >= 0)
                     {
                         return E_BEHAVIOUR_STATUS.SUCCESS;
                     }

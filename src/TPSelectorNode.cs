@@ -91,6 +91,10 @@ public class TPSelectorNode : TPBehaviourTreeInternalNode
             m_status_temp = m_Node.Execute();
         }
 
+        if (m_status_temp == E_BEHAVIOUR_STATUS.SUCCESS)
+        {
+            m_currentPosition = -1;
+        }
         return m_status_temp;
     }
 

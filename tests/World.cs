@@ -1,4 +1,8 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -11,6 +15,7 @@ using Xunit;
 public static class World
 {
     public static readonly string s_dataPath = Path.Combine(Path.GetTempPath(), "plane-game-tests");
+    private static readonly Dictionary<FieldInfo, object> s_start = typeof(TPCommonManager).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => f.GetValue(null));
 
     public static void Reset()
     {
@@ -22,7 +27,11 @@ public static class World
         }
         Directory.CreateDirectory(s_dataPath);
         Application.persistentDataPath = s_dataPath;
-        typeof(TPCommonManager).TypeInitializer.Invoke(null, null);
+        // .NET 10 does not run a type initializer twice: the start values are put back by hand.
+        foreach (KeyValuePair<FieldInfo, object> start in s_start)
+        {
+            start.Key.SetValue(null, start.Value == null || start.Value is string || start.Key.FieldType.IsValueType ? start.Value : Activator.CreateInstance(start.Key.FieldType));
+        }
         TPUIManager.m_nowUIType = E_UIType.LOGINUI;
         TPUIManager.m_topUI = null;
     }

@@ -142,7 +142,7 @@ namespace UnityEngine
         internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static void Forget() => s_cache.Clear();
 
-        /// <summary>path.prefab as a GameObject asset, another file of that name as a TextAsset, else null.</summary>
+        /// <summary>path.prefab as a GameObject asset, a .wav/.ogg/.mp3 file as an AudioClip, another file of that name as a TextAsset, else null.</summary>
         public static Object Load(string path)
         {
             if (s_cache.TryGetValue(path, out Object cached))
@@ -162,7 +162,8 @@ namespace UnityEngine
                     string file = Array.Find(files, f => Path.GetFileNameWithoutExtension(f) == wanted);
                     if (file != null)
                     {
-                        asset = new TextAsset(File.ReadAllText(file)) { name = wanted };
+                        string ext = Path.GetExtension(file).ToLowerInvariant();
+                        asset = ext == ".wav" || ext == ".ogg" || ext == ".mp3" ? new AudioClip { name = wanted } : new TextAsset(File.ReadAllText(file)) { name = wanted };
                     }
                 }
             }

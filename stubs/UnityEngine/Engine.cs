@@ -71,6 +71,8 @@ namespace UnityEngine
             s_inStep = true;
             try
             {
+                // What was destroyed between frames goes first, as at the end of the frame that a tap ran in.
+                RunDestroys();
                 PollRequests();
                 RunLoads();
                 RunMessages();

@@ -115,8 +115,8 @@ namespace UnityEngine
 
         public Transform FindChild(string name) => Find(name);
 
-        /// <summary>Turns localRotation about the axis by angle degrees.</summary>
-        public void RotateAround(Vector3 axis, float angle) => m_localRotation = Quaternion.AngleAxis(angle, axis) * m_localRotation;
+        /// <summary>Unity's obsolete two-argument form: turns about the world axis by angle radians.</summary>
+        public void RotateAround(Vector3 axis, float angle) => rotation = Quaternion.AngleAxis(angle * 57.29578f, axis) * rotation;
         public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         // Component-wise a / b; where b is 0 the fallback's component is kept.
