@@ -19,7 +19,7 @@ public class PaymentTests
     public void PayAnswerClearsLockRaisesEventAndReportsAmountOnlyOnSuccess()
     {
         // Job 8: MyPayExpend, resultMessgae, PayReturnEvent, analytics.
-        World.Main();
+        World.MainScreen();
         List<string> answers = new List<string>();
         TPUIManager.PayReturnHandle handler = (r, c) => answers.Add(r + ";" + c);
         TPUIManager.PayReturnEvent += handler;
@@ -56,7 +56,7 @@ public class PaymentTests
     public void BuyGoldAddsEachPackAndGoesBackByEachSceneName()
     {
         // Job 9: TPBuyGoldMenu.
-        World.Main();
+        World.MainScreen();
         World.Click("mainUI/GoldBtn");
         AndroidJavaObject.AnswerPaid("success");
         int gold = 3000;
@@ -84,7 +84,7 @@ public class PaymentTests
     public void GoldSupplyAddsGoldOnSuccessAndCloses()
     {
         // Job 10: TPGoldSupply.
-        World.Main();
+        World.MainScreen();
         World.Click("GoldShow/Top/GoldBtn");
         AndroidJavaObject.AnswerPaid("success");
         World.Click("GoldSupplyUI(Clone)/ok");
@@ -101,7 +101,7 @@ public class PaymentTests
     public void BuyPlaneFromMainScreenUnlocksPlaneAndWingman()
     {
         // Job 11: TPBuyPlaneShow.
-        World.Main();
+        World.MainScreen();
         World.Click("RightBtn");
         World.Click("BuyPlaneUI(Clone)/no");
         Assert.Null(World.Find("BuyPlaneUI(Clone)"));
@@ -130,7 +130,7 @@ public class PaymentTests
     public void TyrantMenuRefusesOwnedPlaneAndSellsTheOther()
     {
         // Job 12: TPTyrantMenu.
-        World.Main();
+        World.MainScreen();
         PlayerPrefs.SetString("MyPlane102", "0,0,0,0");
         AndroidJavaObject.AnswerPaid("success");
         World.Click("TyrantBtn");
@@ -149,7 +149,7 @@ public class PaymentTests
     public void DailyGiftFromMainScreenAndAfterGameEnd()
     {
         // Job 13: TPEveryLoginMenu, both prefabs.
-        World.Main();
+        World.MainScreen();
         AndroidJavaObject.AnswerPaid("success");
         World.Click("GiftBtn");
         World.Click("EveryDayUI(Clone)/ok");
@@ -180,7 +180,7 @@ public class PaymentTests
     public void BuyBombPausesTimeAndAddsPackToFight()
     {
         // Job 14: TPBuyBoom.
-        World.Main();
+        World.MainScreen();
         Application.LoadLevel(1);
         Engine.Step();
         TPCommonManager.s_TPGameManager.OnCreateUI(E_UIType.FIGHTUI);
@@ -205,7 +205,7 @@ public class PaymentTests
     public void ParseReportsEachButton()
     {
         // Job 15: TPParse.
-        World.Main();
+        World.MainScreen();
         List<int> results = new List<int>();
         TPParse.DelegateParse handler = r => results.Add(r);
         TPParse.EventParse += handler;
@@ -232,7 +232,7 @@ public class PaymentTests
     public void ReviveShowsBestRecordTextPaysLivesAndDeclineEndsFight()
     {
         // Job 16: TPRevive.
-        World.Main();
+        World.MainScreen();
         Application.LoadLevel(1);
         Engine.Step();
         TPCommonManager.s_TPGameManager.OnCreateUI(E_UIType.FIGHTUI);

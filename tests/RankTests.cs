@@ -11,7 +11,7 @@ public class RankTests
     public void RankMenuShowsGroupsFromServer()
     {
         // job 23: rank menu against the server stand-in
-        World.Main();
+        World.MainScreen();
         string json = "[{\"id\":126,\"name\":\"Ace\",\"score\":1885,\"planeId\":102,\"groupId\":2}";
         for (int i = 1; i <= 46; i++)
         {

@@ -24,7 +24,7 @@ public class StartTests
         Engine.Run(0.2f);
         Assert.NotNull(World.Find("loadUI"));
         Assert.Null(World.Find("loginUI"));
-        World.Main();
+        World.MainScreen();
         Assert.Equal(3000, (int)TPCommonManager.s_goldCount);
         Assert.NotNull(World.Find("mainUI"));
         Assert.NotNull(World.Find("Player/PlayerShow/Plane101"));
@@ -57,7 +57,7 @@ public class StartTests
     public void ScreenManagerKeepsOneOfEachScreenFromItsPrefab()
     {
         // job 2: OnCreateUI, OnDestroyUI, OnRemoveType
-        GameObject root = World.Main();
+        GameObject root = World.MainScreen();
         TPUIManager ui = TPCommonManager.s_TPGameManager;
         ui.OnDestroyUI();
         Engine.Step();
@@ -96,7 +96,7 @@ public class StartTests
     public void ScreenManagerShowsMessagesPopUpsTheTopBarAndJudgesGameOver()
     {
         // job 2: CreateLabelShow, CreateNoGoldMenu, ShowTopUI, Shake, OnIsGameOver, OnIsBossGameOver
-        World.Main();
+        World.MainScreen();
         TPUIManager ui = TPCommonManager.s_TPGameManager;
         ui.CreateLabelShow("hello");
         Engine.Step();
@@ -148,7 +148,7 @@ public class StartTests
     public void MainScreenOpensScreensWhoseBackButtonsReturnToIt()
     {
         // job 3: the main screen's buttons
-        World.Main();
+        World.MainScreen();
         World.Click("GiftBtn");
         Assert.NotNull(World.Find("EveryDayUI(Clone)"));
         TPCommonManager.s_isCanBuyEveryDayGift = false;
@@ -172,7 +172,7 @@ public class StartTests
     public void MainScreenSwitchesPlanesAndOffersTheOnesNotOwned()
     {
         // job 3: plane switch
-        World.Main();
+        World.MainScreen();
         PlayerPrefs.SetString("MyPlane103", "0,0,0,0");
         World.Click("RightBtn");
         Assert.Null(World.Find("PlayerShow/Plane101"));
@@ -199,7 +199,7 @@ public class StartTests
     public void ShipShowsTheSelectedPlaneWithItsFightPet()
     {
         // job 4: the ship and its fight pet
-        World.Main();
+        World.MainScreen();
         Assert.Equal(0, World.Find("Plane101/anchor1").transform.childCount);
         PlayerPrefs.SetInt("FightPet", 2);
         World.Click("UpBtn");
@@ -219,7 +219,7 @@ public class StartTests
     public void GoldBarShowsAndChangesGoldAndOffersTheGoldSupply()
     {
         // job 5: the gold bar
-        World.Main();
+        World.MainScreen();
         TPCommonManager.s_goldShowManager.ShowChangeGold(-500);
         Assert.Equal("2500", World.Label("GoldLabel"));
         Assert.Equal(2500, PlayerPrefs.GetInt("PlayerGold"));
@@ -236,7 +236,7 @@ public class StartTests
     public void SettingsKeepTheTogglesThatTheAudioFollowsSlideAboutGoBackAndLogOut()
     {
         // job 6: settings
-        AudioSource[] audio = World.Main().GetComponentsInChildren<AudioSource>();
+        AudioSource[] audio = World.MainScreen().GetComponentsInChildren<AudioSource>();
         Assert.True(audio[0].isPlaying);
         World.Click("mainUI/SetBtn");
         Assert.True(audio[1].isPlaying);
@@ -273,7 +273,7 @@ public class StartTests
     public void UpgradeMenuSpendsGoldOnLevelsAndBeginsTheFight()
     {
         // job 7: the upgrade menu
-        World.Main();
+        World.MainScreen();
         PlayerPrefs.SetString("MyPlane101", "9,1,0,0");
         World.Click("UpBtn");
         Assert.Equal("90%", World.Label("Label1"));
@@ -316,7 +316,7 @@ public class StartTests
     public void QuitDialogQuitsOnOkAndClosesOnCancel()
     {
         // job 24: the quit dialog
-        World.Main();
+        World.MainScreen();
         World.Click("QuitBtn");
         World.Click("QuitUI/cancel");
         Assert.Null(World.Find("QuitUI"));
@@ -335,7 +335,7 @@ public class StartTests
         Console.SetOut(log);
         try
         {
-            World.Main();
+            World.MainScreen();
             Engine.Pause(true);
             Engine.Pause(false);
         }

@@ -56,7 +56,7 @@ public static class World
     /// <summary>
     /// Launches as a returning player and waits for the main screen.
     /// </summary>
-    public static GameObject Main()
+    public static GameObject MainScreen()
     {
         GameObject root = Start(true);
         Engine.Run(2.1f);
