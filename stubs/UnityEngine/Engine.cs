@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Runtime.ExceptionServices;
-using System.Threading;
 
 namespace UnityEngine
 {
@@ -308,11 +307,11 @@ namespace UnityEngine
 
         internal static void Track(WWW request) => s_requests.Add(request);
 
-        // Keeps pace with the network while a request is out, then latches the finished ones.
+        // Waits for the requests that are out (each ends by its answer or its time-out), so game time
+        // never runs ahead of the network, then latches them.
         private static void PollRequests()
         {
-            if (s_requests.Exists(r => !r.Finished))
-                Thread.Sleep(TimeSpan.FromSeconds(FrameTime));
+            s_requests.ForEach(r => r.Wait());
             s_requests.RemoveAll(r => r.Poll());
         }
     }

@@ -50,7 +50,7 @@ namespace UnityEngine
 
         /// <summary>Null after an HTTP 2xx answer, else what went wrong.</summary>
         public string error => m_error;
-        internal bool Finished => m_task.IsCompleted;
+        internal void Wait() => m_task.Wait();
 
         // Latches the outcome once the request has finished; true when done.
         internal bool Poll()
