@@ -62,6 +62,20 @@ public static class StartScene
     }
 
     /// <summary>
+    /// A tap reaches an object only through its enabled collider, as NGUI's raycast does.
+    /// </summary>
+    public static bool Tap(GameObject go)
+    {
+        BoxCollider collider = go.GetComponent<BoxCollider>();
+        if (collider == null || !collider.enabled)
+        {
+            return false;
+        }
+        go.SendMessage("OnClick");
+        return true;
+    }
+
+    /// <summary>
     /// The screen: active objects as an indented tree, with label texts and sprite names.
     /// </summary>
     public static string Show()
@@ -172,7 +186,10 @@ public static class Program
                 }
                 else if (words[0] == "click")
                 {
-                    go.SendMessage("OnClick");
+                    if (!StartScene.Tap(go))
+                    {
+                        Console.WriteLine(words[1] + " takes no tap");
+                    }
                 }
                 else if (words[0] == "type")
                 {

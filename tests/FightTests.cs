@@ -207,6 +207,8 @@ public class FightTests
         guide.m_camera = new GameObject("CameraTip");
         guide.m_btnF1 = new GameObject("F1Btn");
         guide.m_boomShow = new GameObject("BoomShow");
+        guide.m_btnF1.AddComponent<BoxCollider>();
+        guide.m_boomShow.AddComponent<BoxCollider>();
         guide.m_g = new List<GameObject>();
         for (int i = 0; i < 5; i++)
         {

@@ -71,8 +71,7 @@ public static class World
     public static void Click(string nameOrPath)
     {
         GameObject go = Find(nameOrPath);
-        Assert.True(go != null, "no active " + nameOrPath);
-        go.SendMessage("OnClick");
+        Assert.True(go != null && StartScene.Tap(go), "no tap on " + nameOrPath);
         Engine.Step();
     }
 
