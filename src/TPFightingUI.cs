@@ -9,7 +9,8 @@ public class TPFightingUI : MonoBehaviour
 
     public GameObject m_boomBtn;
     public UILabel m_boomLabel;
-    public int m_boomPackCount = 5;
+    // Bombs in the pack that TPBuyBoom sells.
+    private const int BOOM_PACK_COUNT = 5;
 
     private string m_uploadName;
 
@@ -52,7 +53,7 @@ public class TPFightingUI : MonoBehaviour
     {
         if (result == 1)
         {
-            TPCommonManager.s_TPGameManager.SetIntPlayerPrefs((int)E_PlayCount.E_SKILLCOUNT, m_boomPackCount);
+            TPCommonManager.s_TPGameManager.SetIntPlayerPrefs((int)E_PlayCount.E_SKILLCOUNT, BOOM_PACK_COUNT);
             OnShowBoom();
         }
     }

@@ -15,11 +15,11 @@ public class TPPlayerPlane : MonoBehaviour
     public void OpenPet()
     {
         int petId = PlayerPrefs.GetInt("FightPet", 0);
-        Object obj = Resources.Load("Prefabs/Plane/PlayerPlane/UIBullet/PetPlane" + petId);
-        if (petId == 0 || obj == null)
+        if (petId == 0)
         {
             return;
         }
+        Object obj = Resources.Load("Prefabs/Plane/PlayerPlane/UIBullet/PetPlane" + petId);
         foreach (string anchorName in new string[] { "anchor1", "anchor2" })
         {
             Transform anchor = transform.FindChild(anchorName);

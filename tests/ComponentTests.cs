@@ -249,10 +249,13 @@ public class ComponentTests
         scaler.OnChangeScaleForNum();
         Engine.Run(0.25f);
         Assert.InRange(num.transform.localScale.x, 1.4f, 1.6f);
-        Engine.Run(0.3f);
-        Assert.Equal(Vector3.one, num.transform.localScale);
+        Engine.Run(0.5f);
+        Assert.InRange(num.transform.localScale.x, 1.4f, 1.6f);
         Assert.Equal(new Vector3(2, 2, 2), tween.from);
         Assert.Equal(Vector3.one, tween.to);
+        Engine.Run(0.3f);
+        Assert.Equal(Vector3.one, num.transform.localScale);
+        Assert.False(tween.enabled);
         scaler.OnChangeScaleForNum();
         Assert.Equal(Vector3.one, tween.from);
         Assert.True(tween.enabled);

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using UnityEngine;
 using Xunit;
 
@@ -28,13 +26,7 @@ public class FightTests
         Assert.Equal("5", World.Label("BoomBtn/Num"));
         Assert.Equal(5, PlayerPrefs.GetInt("PlayerBoom"));
 
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        string file = Path.Combine(World.s_dataPath, "players.json");
-        GameServer server = GameServer.Start(port, file);
-        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        GameServer server = World.StartServer();
         try
         {
             PlayerPrefs.SetInt("UserMaxScore", 100);
@@ -50,7 +42,7 @@ public class FightTests
             Engine.Run(1);
             Assert.NotNull(World.Find("GameEndUI"));
             Assert.Equal(120, PlayerPrefs.GetInt("UserMaxScore"));
-            Assert.Contains("\"Ace\"", File.ReadAllText(file));
+            Assert.Contains("\"Ace\"", File.ReadAllText(World.s_playersFile));
             TPCommonManager.s_TPGameManager.OnDestroyUI(E_UIType.GAMEENDUI);
             PlayerPrefs.DeleteKey("MyTopName");
             TPCommonManager.s_scores = 130;
@@ -70,13 +62,7 @@ public class FightTests
         // job 19: name entry
         World.Start();
         Engine.Run(4);
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        string file = Path.Combine(World.s_dataPath, "players.json");
-        GameServer server = GameServer.Start(port, file);
-        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        GameServer server = World.StartServer();
         try
         {
             TPCommonManager.s_scores = 100;
@@ -100,7 +86,7 @@ public class FightTests
             Engine.Run(1);
             Assert.NotNull(World.Find("GameEndUI"));
             Assert.Equal("飞行员", PlayerPrefs.GetString("MyTopName"));
-            Assert.Contains("飞行员", File.ReadAllText(file));
+            Assert.Contains("飞行员", File.ReadAllText(World.s_playersFile));
         }
         finally
         {
@@ -114,13 +100,7 @@ public class FightTests
         // job 20: reconnection
         World.Start();
         Engine.Run(4);
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        string file = Path.Combine(World.s_dataPath, "players.json");
-        GameServer server = GameServer.Start(port, file);
-        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        GameServer server = World.StartServer();
         server.Stop();
         PlayerPrefs.SetString("MyTopName", "Ace");
         TPCommonManager.s_scores = 100;
@@ -135,14 +115,14 @@ public class FightTests
         TPFightingUI.fightUI.OnSendMsgOfGameOver();
         Engine.Run(1);
         Assert.NotNull(World.Find("ReconnectionUI"));
-        server = GameServer.Start(port, file);
+        server = World.StartServer(null, new System.Uri(server.BaseUrl).Port);
         try
         {
             World.Click("ReconnectionUI/again");
             Assert.Null(World.Find("ReconnectionUI"));
             Engine.Run(1);
             Assert.NotNull(World.Find("GameEndUI"));
-            Assert.Contains("\"Ace\"", File.ReadAllText(file));
+            Assert.Contains("\"Ace\"", File.ReadAllText(World.s_playersFile));
         }
         finally
         {

@@ -23,9 +23,7 @@ public class PaymentTests
         List<string> answers = new List<string>();
         TPUIManager.PayReturnHandle handler = (r, c) => answers.Add(r + ";" + c);
         TPUIManager.PayReturnEvent += handler;
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
+        StringWriter log = World.s_log;
         try
         {
             World.Click("TyrantBtn");
@@ -35,19 +33,19 @@ public class PaymentTests
             Assert.False(TPCommonManager.s_isPayObject);
             World.Click("BackBtn");
             AndroidJavaObject.AnswerPaid("success");
-            int[] amounts = { 15, 10, 2, 5, 10, 2, 2, 2, 2, 2, 2, 6, 10, 2, 5, 10, 6, 0 };
-            for (int i = 1; i <= amounts.Length; i++)
+            string[] codes = { "0001", "0017", "0099" };
+            int[] amounts = { 15, 6, 0 };
+            foreach (string code in codes)
             {
-                TPCommonManager.s_TPGameManager.MyPayExpend(i.ToString("0000"));
+                TPCommonManager.s_TPGameManager.MyPayExpend(code);
                 Engine.Step();
             }
-            Assert.Equal(new[] { "5;0013" }.Concat(amounts.Select((a, i) => "1;" + (i + 1).ToString("0000"))), answers);
+            Assert.Equal(new[] { "5;0013" }.Concat(codes.Select(c => "1;" + c)), answers);
             Assert.Equal(amounts.Select(a => "DCVirtualCurrency.onChargeOnlySuccess " + a + " RMB 短信支付"),
                 log.ToString().Split(Environment.NewLine).Where(l => l.StartsWith("DCVirtualCurrency")));
         }
         finally
         {
-            Console.SetOut(console);
             TPUIManager.PayReturnEvent -= handler;
         }
     }

@@ -19,14 +19,7 @@ public class RankTests
             int n = i - 23 * (g - 1);
             json += ",{\"id\":" + i + ",\"name\":\"" + (g == 1 ? "P" : "Q") + n + "\",\"score\":" + ((4 - g) * 1000 - n * 10) + ",\"planeId\":101,\"groupId\":" + g + "}";
         }
-        string file = Path.Combine(World.s_dataPath, "players.json");
-        File.WriteAllText(file, json + "]");
-        TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-        free.Start();
-        int port = ((IPEndPoint)free.LocalEndpoint).Port;
-        free.Stop();
-        GameServer server = GameServer.Start(port, file);
-        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        GameServer server = World.StartServer(json + "]");
         try
         {
             World.Click("RankBtn");
@@ -87,19 +80,11 @@ public class RankTests
     {
         // job 31: plane upgrade request
         World.Reset();
-        string file = Path.Combine(World.s_dataPath, "players.json");
-        File.WriteAllText(file, "[{\"id\":126,\"name\":\"Ace\",\"score\":500,\"planeId\":101,\"groupId\":1}]");
-        TcpListener quiet = new TcpListener(IPAddress.Loopback, 0);
-        quiet.Start();
-        int port = ((IPEndPoint)quiet.LocalEndpoint).Port;
-        quiet.Stop();
-        GameServer server = GameServer.Start(port, file);
-        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        GameServer server = World.StartServer("[{\"id\":126,\"name\":\"Ace\",\"score\":500,\"planeId\":101,\"groupId\":1}]");
+        TcpListener quiet = new TcpListener(IPAddress.Loopback, new Uri(server.BaseUrl).Port);
         GameObject button = new GameObject("UpgradeBtn");
         button.AddComponent<TPPlaneUpgradeButtonHandle>();
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
+        StringWriter log = World.s_log;
         try
         {
             button.SendMessage("OnClick");
@@ -109,7 +94,6 @@ public class RankTests
             Assert.EndsWith("sss" + Environment.NewLine + "1" + Environment.NewLine, log.ToString());
 
             server.Stop();
-            quiet = new TcpListener(IPAddress.Loopback, port);
             quiet.Start();
             button.SendMessage("OnClick");
             Engine.Run(2.1f);
@@ -117,7 +101,6 @@ public class RankTests
         }
         finally
         {
-            Console.SetOut(stdout);
             server.Stop();
             quiet.Stop();
         }

@@ -116,12 +116,8 @@ public class StartTests
         TPUIManager.ShowTopUI(1);
         Engine.Run(0.6f);
         Assert.Equal(518f, top.localPosition.y, 3);
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
         TPUIManager.Shake();
-        Console.SetOut(stdout);
-        Assert.Contains("Vibrate", log.ToString());
+        Assert.Contains("Vibrate", World.s_log.ToString());
         Assert.Equal(1, ui.OnIsGameOver());
         TPCommonManager.s_playerOfLive = 0;
         Assert.Equal(2, ui.OnIsGameOver());
@@ -330,19 +326,9 @@ public class StartTests
     public void AnalyticsSessionPausesAndResumesWithTheApp()
     {
         // job 32: analytics pause and resume
-        TextWriter stdout = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            World.MainScreen();
-            Engine.Pause(true);
-            Engine.Pause(false);
-        }
-        finally
-        {
-            Console.SetOut(stdout);
-        }
-        Assert.Equal(new[] { "DCAgent.onResume", "DCAgent.onPause", "DCAgent.onResume" }, log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("DCAgent")));
+        World.MainScreen();
+        Engine.Pause(true);
+        Engine.Pause(false);
+        Assert.Equal(new[] { "DCAgent.onResume", "DCAgent.onPause", "DCAgent.onResume" }, World.s_log.ToString().Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("DCAgent")));
     }
 }

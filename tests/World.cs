@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -15,6 +17,9 @@ using Xunit;
 public static class World
 {
     public static readonly string s_dataPath = Path.Combine(Path.GetTempPath(), "plane-game-tests");
+    public static readonly string s_playersFile = Path.Combine(s_dataPath, "players.json");
+    // What the game printed since the last reset.
+    public static StringWriter s_log = new StringWriter();
     private static readonly Dictionary<FieldInfo, object> s_start = typeof(TPCommonManager).GetFields(BindingFlags.Public | BindingFlags.Static).ToDictionary(f => f, f => f.GetValue(null));
 
     public static void Reset()
@@ -27,6 +32,8 @@ public static class World
         }
         Directory.CreateDirectory(s_dataPath);
         Application.persistentDataPath = s_dataPath;
+        s_log = new StringWriter();
+        Console.SetOut(s_log);
         // .NET 10 does not run a type initializer twice: the start values are put back by hand.
         foreach (KeyValuePair<FieldInfo, object> start in s_start)
         {
@@ -78,5 +85,26 @@ public static class World
     public static string Label(string nameOrPath)
     {
         return Find(nameOrPath).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>
+    /// The rank server stand-in on a free loopback port with these players; the game points at it.
+    /// </summary>
+    public static GameServer StartServer(string playersJson = null, int port = 0)
+    {
+        if (playersJson != null)
+        {
+            File.WriteAllText(s_playersFile, playersJson);
+        }
+        if (port == 0)
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+        }
+        GameServer server = GameServer.Start(port, s_playersFile);
+        TPCommonManager.s_loginBaseUrl = server.BaseUrl;
+        return server;
     }
 }

@@ -20,8 +20,6 @@ public class GamePlayer
     public int score;
     public int planeId;
     public int groupId;
-    // Upgrade level by plane id (as text, for the JSON object keys).
-    public Dictionary<string, int> upgrades = new Dictionary<string, int>();
 }
 
 /// <summary>
@@ -149,11 +147,6 @@ public class GameServer
             Reply(context, 404, "text/plain; charset=utf-8", "not found");
             return;
         }
-        if (request.HttpMethod != "POST")
-        {
-            Reply(context, 405, "text/plain; charset=utf-8", "POST only");
-            return;
-        }
 
         string body;
         using (StreamReader reader = new StreamReader(request.InputStream, Encoding.UTF8))
@@ -177,7 +170,7 @@ public class GameServer
                     answer = UploadScore(Get(form, "name"), ToInt(form, "score"), ToInt(form, "plane"));
                     break;
                 default:
-                    answer = PlaneUpgrade(ToInt(form, "userId"), ToInt(form, "planeId"));
+                    answer = PlaneUpgrade(ToInt(form, "userId"));
                     break;
             }
         }
@@ -213,10 +206,6 @@ public class GameServer
 
     private object UploadScore(string name, int score, int planeId)
     {
-        if (string.IsNullOrEmpty(name))
-        {
-            return DetailRank(null);
-        }
         GamePlayer player = Find(name);
         if (player == null)
         {
@@ -231,19 +220,10 @@ public class GameServer
         return DetailRank(name);
     }
 
-    private object PlaneUpgrade(int userId, int planeId)
+    // Any known user id may upgrade; nothing is kept.
+    private object PlaneUpgrade(int userId)
     {
-        GamePlayer player = m_players.FirstOrDefault(p => p.id == userId);
-        if (player == null)
-        {
-            return new Dictionary<string, object> { { "result", 0 } };
-        }
-        string key = planeId.ToString();
-        int level;
-        player.upgrades.TryGetValue(key, out level);
-        player.upgrades[key] = level + 1;
-        Save();
-        return new Dictionary<string, object> { { "result", 1 }, { "level", level + 1 } };
+        return new Dictionary<string, object> { { "result", m_players.Any(p => p.id == userId) ? 1 : 0 } };
     }
 
     private GamePlayer Find(string name)
@@ -276,19 +256,7 @@ public class GameServer
         {
             return;
         }
-        string text = File.ReadAllText(m_playersFile, Encoding.UTF8);
-        if (text.Trim().Length == 0)
-        {
-            return;
-        }
-        m_players = JsonSerializer.Deserialize<List<GamePlayer>>(text, s_json) ?? new List<GamePlayer>();
-        foreach (GamePlayer player in m_players)
-        {
-            if (player.upgrades == null)
-            {
-                player.upgrades = new Dictionary<string, int>();
-            }
-        }
+        m_players = JsonSerializer.Deserialize<List<GamePlayer>>(File.ReadAllText(m_playersFile, Encoding.UTF8), s_json) ?? new List<GamePlayer>();
     }
 
     private void Save()

@@ -73,7 +73,7 @@ public class UISlider : MonoBehaviour
 
 /// <summary>
 /// Runs from 0 to 1 over duration in real time, then sends callWhenFinished to eventReceiver
-/// (or its own object) and disables itself.
+/// (or its own object) and disables itself, unless that call reset it to play again.
 /// </summary>
 public abstract class UITweener : MonoBehaviour
 {
@@ -86,7 +86,6 @@ public abstract class UITweener : MonoBehaviour
     public void Reset()
     {
         m_factor = 0f;
-        Sample(0f);
     }
 
     void Update()
@@ -96,11 +95,11 @@ public abstract class UITweener : MonoBehaviour
         {
             m_factor = 1f;
             Sample(1f);
-            enabled = false;
             if (!string.IsNullOrEmpty(callWhenFinished))
             {
                 (eventReceiver != null ? eventReceiver : gameObject).SendMessage(callWhenFinished);
             }
+            enabled = m_factor < 1f;
             return;
         }
         Sample(m_factor);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Animation and clips, Renderer/Material, colliders, camera and audio.
+// Stand-in for the Unity engine: Animation and clips, Renderer/Material, colliders and audio.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,13 +49,9 @@ namespace UnityEngine
             return found ?? (m_clip != null && m_clip.name == name ? m_clip : null);
         }
 
-        /// <summary>Adds the clip under that name (a renamed copy when the names differ).</summary>
+        /// <summary>Adds the clip in place of one of that name (the game passes the clip's own).</summary>
         public void AddClip(AnimationClip clip, string newName)
         {
-            if (clip.name != newName)
-            {
-                clip = new AnimationClip { name = newName, length = clip.length };
-            }
             m_clips.RemoveAll(c => c == null || c.name == newName);
             m_clips.Add(clip);
         }
@@ -72,8 +68,6 @@ namespace UnityEngine
             m_startTime = Engine.s_time;
             return true;
         }
-
-        public void Stop() => m_playing = null;
 
         public void Stop(string name)
         {
@@ -102,10 +96,6 @@ namespace UnityEngine
     {
     }
 
-    public class Camera : Behaviour
-    {
-    }
-
     public class AudioClip : Object
     {
         /// <summary>Seconds one play lasts.</summary>
@@ -117,8 +107,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
-        public bool mute;
         private bool m_playing;
         private double m_endTime;
         private double m_oneShotEnd = -1;

@@ -10,7 +10,6 @@ namespace UnityEngine
     public enum RuntimePlatform
     {
         OSXPlayer,
-        WindowsEditor,
         IPhonePlayer,
         Android
     }
@@ -68,25 +67,21 @@ namespace UnityEngine
         private static Dictionary<string, object> Values => s_values ?? (s_values = Read());
         internal static void Forget() => s_values = null;
         public static int GetInt(string key) => GetInt(key, 0);
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static string GetString(string key) => GetString(key, "");
         public static int GetInt(string key, int defaultValue) => Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue) => Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue) => Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value;
-        public static void SetFloat(string key, float value) => Values[key] = value;
         public static void SetString(string key, string value) => Values[key] = value ?? "";
         public static bool HasKey(string key) => Values.ContainsKey(key);
         public static void DeleteKey(string key) => Values.Remove(key);
-        public static void DeleteAll() => Values.Clear();
 
         public static void Save()
         {
             var text = new StringBuilder();
             foreach (KeyValuePair<string, object> pair in Values)
             {
-                char kind = pair.Value is int ? 'i' : pair.Value is float ? 'f' : 's';
-                string value = pair.Value is float f ? f.ToString("R", CultureInfo.InvariantCulture) : Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
+                char kind = pair.Value is int ? 'i' : 's';
+                string value = Convert.ToString(pair.Value, CultureInfo.InvariantCulture);
                 text.Append(kind).Append('\t').Append(Escape(pair.Key)).Append('\t').Append(Escape(value)).Append('\n');
             }
             File.WriteAllText(Path.Combine(Application.persistentDataPath, FileName), text.ToString(), new UTF8Encoding(false));
@@ -108,7 +103,6 @@ namespace UnityEngine
                 switch (parts[0])
                 {
                     case "i": values[key] = int.Parse(value, CultureInfo.InvariantCulture); break;
-                    case "f": values[key] = float.Parse(value, CultureInfo.InvariantCulture); break;
                     default: values[key] = value; break;
                 }
             }
@@ -142,7 +136,7 @@ namespace UnityEngine
         internal static string Root => Path.Combine(AppContext.BaseDirectory, "Resources");
         internal static void Forget() => s_cache.Clear();
 
-        /// <summary>path.prefab as a GameObject asset, a .wav/.ogg/.mp3 file as an AudioClip, another file of that name as a TextAsset, else null.</summary>
+        /// <summary>path.prefab as a GameObject asset, a .wav file as an AudioClip, another file of that name as a TextAsset, else null.</summary>
         public static Object Load(string path)
         {
             if (s_cache.TryGetValue(path, out Object cached))
@@ -163,7 +157,7 @@ namespace UnityEngine
                     if (file != null)
                     {
                         string ext = Path.GetExtension(file).ToLowerInvariant();
-                        asset = ext == ".wav" || ext == ".ogg" || ext == ".mp3" ? new AudioClip { name = wanted } : new TextAsset(File.ReadAllText(file)) { name = wanted };
+                        asset = ext == ".wav" ? new AudioClip { name = wanted } : new TextAsset(File.ReadAllText(file)) { name = wanted };
                     }
                 }
             }
@@ -217,8 +211,7 @@ namespace UnityEngine
     public enum KeyCode
     {
         None = 0,
-        Escape = 27,
-        Menu = 319
+        Escape = 27
     }
 
     /// <summary>No touch screen or keyboard here: nothing is ever pressed.</summary>

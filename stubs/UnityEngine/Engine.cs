@@ -8,13 +8,11 @@ namespace UnityEngine
 {
     public static class Time
     {
-        private static readonly System.Diagnostics.Stopwatch s_clock = System.Diagnostics.Stopwatch.StartNew();
         internal static float s_timeScale = 1f;
         public static float deltaTime => Engine.FrameTime * s_timeScale;
         public static float unscaledDeltaTime => Engine.FrameTime;
         /// <summary>Scaled seconds at the start of this frame.</summary>
         public static float time => (float)Engine.s_time;
-        public static float realtimeSinceStartup => (float)s_clock.Elapsed.TotalSeconds;
         public static float timeScale { get => s_timeScale; set => s_timeScale = Math.Max(0f, value); }
         public static int frameCount => Engine.s_frameCount;
     }

@@ -257,14 +257,9 @@ namespace UnityEngine
         public GameObject gameObject => m_gameObject;
         public Transform transform => m_gameObject.m_transform;
         public override string name { get => m_gameObject.name; set => m_gameObject.name = value; }
-        public string tag { get => m_gameObject.tag; set => m_gameObject.tag = value; }
         public Renderer renderer => GetComponent<Renderer>();
         public T GetComponent<T>() => m_gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => m_gameObject.GetComponent(type);
-        public T GetComponentInChildren<T>() => m_gameObject.GetComponentInChildren<T>();
         public T[] GetComponentsInChildren<T>() => m_gameObject.GetComponentsInChildren<T>();
-        public void SendMessage(string methodName) => m_gameObject.SendMessage(methodName, null);
-        public void SendMessage(string methodName, object value) => m_gameObject.SendMessage(methodName, value);
 
         internal override void DestroyNow()
         {

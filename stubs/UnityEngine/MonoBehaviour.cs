@@ -80,8 +80,6 @@ namespace UnityEngine
         /// <summary>Runs the routine to its first yield now, then on later frames.</summary>
         public Coroutine StartCoroutine(IEnumerator routine)
         {
-            if (routine == null)
-                throw new ArgumentNullException(nameof(routine));
             if (m_destroyed || !m_gameObject.m_inScene || !m_gameObject.activeInHierarchy)
             {
                 Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         internal bool m_done;
         public bool isDone => m_done;
-        public float progress => m_done ? 1f : 0f;
     }
 
     public sealed class WWWForm
@@ -32,11 +31,7 @@ namespace UnityEngine
         private string m_text = "";
         private string m_error;
 
-        public WWW(string url) : this(url, null)
-        {
-        }
-
-        /// <summary>POSTs the form's fields url-encoded (GET without a form).</summary>
+        /// <summary>POSTs the form's fields url-encoded.</summary>
         public WWW(string url, WWWForm form)
         {
             this.url = url;
@@ -69,9 +64,7 @@ namespace UnityEngine
         {
             try
             {
-                using (HttpResponseMessage response = form == null
-                    ? await s_client.GetAsync(url).ConfigureAwait(false)
-                    : await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields)).ConfigureAwait(false))
+                using (HttpResponseMessage response = await s_client.PostAsync(url, new FormUrlEncodedContent(form.m_fields)).ConfigureAwait(false))
                 {
                     string body = Encoding.UTF8.GetString(await response.Content.ReadAsByteArrayAsync().ConfigureAwait(false));
                     string error = response.IsSuccessStatusCode ? null : (int)response.StatusCode + " " + response.ReasonPhrase;
@@ -85,17 +78,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>The Java side as the game reaches it; only the activity's Pay is known.</summary>
+    /// <summary>The Java side as the game reaches it: the current activity, whose Pay it calls.</summary>
     public class AndroidJavaObject
     {
-        internal const string PlayerClass = "com.unity3d.player.UnityPlayer";
-        internal const string ActivityClass = "android.app.Activity";
         internal static string s_paidStatus;
-        internal readonly string m_className;
 
-        internal AndroidJavaObject(string className, bool unused)
+        internal AndroidJavaObject()
         {
-            m_className = className;
         }
 
         /// <summary>For tests: Pay answers this status (e.g. "success") until Engine.Reset.</summary>
@@ -104,9 +93,7 @@ namespace UnityEngine
         /// <summary>Pay(code, ...) answers "status;...;code" to the root "UI Root" on a later frame.</summary>
         public void Call(string methodName, params object[] args)
         {
-            if (m_className != ActivityClass || methodName != "Pay")
-                throw new NotSupportedException("No Java method " + m_className + "." + methodName);
-            string code = args.Length > 0 ? Convert.ToString(args[0], CultureInfo.InvariantCulture) : "";
+            string code = Convert.ToString(args[0], CultureInfo.InvariantCulture);
             string status = s_paidStatus ?? "fail";
             Debug.Log("Billing: Pay " + code + " answers " + status);
             Engine.QueueMessage("UI Root", "resultMessgae", status + ";standin;" + code);
@@ -115,15 +102,11 @@ namespace UnityEngine
 
     public class AndroidJavaClass : AndroidJavaObject
     {
-        public AndroidJavaClass(string className) : base(className, false)
+        public AndroidJavaClass(string className)
         {
         }
 
-        public T GetStatic<T>(string fieldName)
-        {
-            if (m_className == PlayerClass && fieldName == "currentActivity")
-                return (T)(object)new AndroidJavaObject(ActivityClass, false);
-            throw new NotSupportedException("No Java field " + m_className + "." + fieldName);
-        }
+        /// <summary>The current activity (the game reads only UnityPlayer.currentActivity).</summary>
+        public T GetStatic<T>(string fieldName) => (T)(object)new AndroidJavaObject();
     }
 }

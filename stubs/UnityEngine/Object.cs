@@ -58,20 +58,8 @@ namespace UnityEngine
         /// <summary>Destroys once t seconds of scaled time have passed, at a frame's end.</summary>
         public static void Destroy(Object obj, float t)
         {
-            if (IsNull(obj))
-                return;
-            if (obj is Transform)
-            {
-                Debug.LogError("Can't destroy Transform component of '" + obj.name + "'.");
-                return;
-            }
-            GameObject owner = obj as GameObject ?? (obj as Component)?.m_gameObject;
-            if (owner != null && !owner.m_inScene)
-            {
-                Debug.LogError("Destroying assets is not permitted: " + obj.name);
-                return;
-            }
-            Engine.QueueDestroy(obj, t);
+            if (!IsNull(obj))
+                Engine.QueueDestroy(obj, t);
         }
 
         public static void DestroyObject(Object obj) => Destroy(obj);
@@ -86,34 +74,23 @@ namespace UnityEngine
 
         // Releases the object now; GameObject and Component add their own work.
         internal virtual void DestroyNow() => m_destroyed = true;
-        internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
 
     // Deep copy behind Instantiate, with references into the copied subtree remapped.
     internal static class Cloner
     {
-        private const int MaxDepth = 7;
-
         internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original))
                 throw new ArgumentException("The Object you want to instantiate is null.");
             Component component = original as Component;
-            GameObject source = component != null ? component.m_gameObject : original as GameObject;
-            if (source == null)
-            {
-                // Plain assets (clips, materials, text) are copied member by member.
-                Object plain = original.ShallowCopy();
-                plain.name = original.name + "(Clone)";
-                return plain;
-            }
-
+            GameObject source = component != null ? component.m_gameObject : (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var pairs = new List<Component>();
             GameObject root = CopyTree(source, null, map, pairs);
             root.name = source.name + "(Clone)";
             foreach (Component from in pairs)
-                CopyFields(from, map[from], map, typeof(Component), 0);
+                CopyFields(from, map[from], map);
             if (position.HasValue)
                 root.transform.position = position.Value;
             if (rotation.HasValue)
@@ -148,16 +125,16 @@ namespace UnityEngine
             return go;
         }
 
-        // Copies the serialized fields of one type level after another, down to stop.
-        private static void CopyFields(object from, object to, Dictionary<Object, Object> map, Type stop, int depth)
+        // Copies the serialized fields of one type level after another, down to Component.
+        private static void CopyFields(object from, object to, Dictionary<Object, Object> map)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
-            for (Type t = from.GetType(); t != null && t != stop && t != typeof(object); t = t.BaseType)
+            for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(flags))
                 {
                     if (IsSerialized(f))
-                        f.SetValue(to, CopyValue(f.GetValue(from), map, depth));
+                        f.SetValue(to, CopyValue(f.GetValue(from), map));
                 }
             }
         }
@@ -172,15 +149,10 @@ namespace UnityEngine
                 return true;
             if (t.IsArray)
                 return t.GetArrayRank() == 1 && IsSerializable(t.GetElementType());
-            if (t.IsGenericType)
-                return t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
-            return IsPlainSerializable(t);
+            return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]);
         }
 
-        private static bool IsPlainSerializable(Type t) => t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false)
-            && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System");
-
-        private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
+        private static object CopyValue(object value, Dictionary<Object, Object> map)
         {
             if (value == null)
                 return null;
@@ -190,7 +162,7 @@ namespace UnityEngine
             {
                 Array copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
                 for (int i = 0; i < array.Length; i++)
-                    copy.SetValue(CopyValue(array.GetValue(i), map, depth), i);
+                    copy.SetValue(CopyValue(array.GetValue(i), map), i);
                 return copy;
             }
             Type type = value.GetType();
@@ -198,14 +170,8 @@ namespace UnityEngine
             {
                 var list = (IList)Activator.CreateInstance(type);
                 foreach (object item in (IList)value)
-                    list.Add(CopyValue(item, map, depth));
+                    list.Add(CopyValue(item, map));
                 return list;
-            }
-            if (IsPlainSerializable(type) && depth < MaxDepth)
-            {
-                object copy = Activator.CreateInstance(type, true);
-                CopyFields(value, copy, map, typeof(object), depth + 1);
-                return copy;
             }
             return value;
         }

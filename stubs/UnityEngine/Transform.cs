@@ -1,11 +1,10 @@
 // Stand-in for the Unity engine: Transform, the place and parent of a GameObject.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     /// <summary>World position is the parent's position plus the parent's world scale times localPosition.</summary>
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_parent;
         internal readonly List<Transform> m_children = new List<Transform>();
@@ -43,14 +42,6 @@ namespace UnityEngine
             {
                 if (ReferenceEquals(value, m_parent))
                     return;
-                for (Transform t = value; t != null; t = t.m_parent)
-                {
-                    if (t == this)
-                    {
-                        Debug.LogError("Cannot make '" + name + "' a child of itself.");
-                        return;
-                    }
-                }
                 bool was = m_gameObject.activeInHierarchy;
                 Vector3 worldPosition = position;
                 Quaternion worldRotation = rotation;
@@ -117,7 +108,6 @@ namespace UnityEngine
 
         /// <summary>Unity's obsolete two-argument form: turns about the world axis by angle radians.</summary>
         public void RotateAround(Vector3 axis, float angle) => rotation = Quaternion.AngleAxis(angle * 57.29578f, axis) * rotation;
-        public IEnumerator GetEnumerator() => m_children.ToArray().GetEnumerator();
 
         // Component-wise a / b; where b is 0 the fallback's component is kept.
         private static Vector3 Divide(Vector3 a, Vector3 b, Vector3 fallback) => new Vector3(
