@@ -35,8 +35,7 @@ public class TPBuyPlaneShow : MonoBehaviour {
         } else if (payCode.Equals("0013")) {
             PlayerPrefs.SetString("MyPlane102", "0,0,0,0");
             
-            TPCommonManager.s_itemBomb.itemNumber += 5;
-            DCItem.get("炸弹", "消耗品", 5, "充值奖励");
+            TPCommonManager.s_TPGameManager.SetIntPlayerPrefs((int)E_PlayCount.E_SKILLCOUNT, 5);
             TPWingman wingman = TPCommonManager.s_wingmanInfo[3];
             if (wingman.isOwn != 1) {
                 wingman.isOwn = 1;

@@ -44,7 +44,10 @@ public class TPMainUI : MonoBehaviour
                 OnOpenUI(E_UIType.TYRANTMENU);
                 break;
             case "UpBtn":
-                OnOpenUI(E_UIType.UPMENU);
+                if (!OfferPlane(TPCommonManager.s_MySelectPlaneId))
+                {
+                    OnOpenUI(E_UIType.UPMENU);
+                }
                 break;
             case "GoldBtn":
                 TPCommonManager.s_SceneName = "MAIN";
@@ -75,8 +78,7 @@ public class TPMainUI : MonoBehaviour
     }
 
     /// <summary>
-    /// Steps to the next or previous plane; a plane with no "MyPlane" key is not owned, except the
-    /// first, and is offered for sale.
+    /// Steps to the next or previous plane and offers it when it is not owned.
     /// </summary>
     private void OnChangePlane(int step)
     {
@@ -87,11 +89,21 @@ public class TPMainUI : MonoBehaviour
         {
             eventPlaneChange(id, 1);
         }
-        if (id != s_planeIds[0] && !PlayerPrefs.HasKey("MyPlane" + id))
+        OfferPlane(id);
+    }
+
+    /// <summary>
+    /// A plane with no "MyPlane" key is not owned, except the first, and is offered for sale.
+    /// </summary>
+    private bool OfferPlane(int id)
+    {
+        if (id == s_planeIds[0] || PlayerPrefs.HasKey("MyPlane" + id))
         {
-            GameObject go = Instantiate(Resources.Load("Prefabs/UI/ShowFrame/BuyPlaneUI")) as GameObject;
-            go.GetComponent<TPBuyPlaneShow>().SetInitData(id);
+            return false;
         }
+        GameObject go = Instantiate(Resources.Load("Prefabs/UI/ShowFrame/BuyPlaneUI")) as GameObject;
+        go.GetComponent<TPBuyPlaneShow>().SetInitData(id);
+        return true;
     }
 
     void OnDestroy()

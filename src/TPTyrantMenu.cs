@@ -28,7 +28,7 @@ public class TPTyrantMenu : MonoBehaviour
         {
             PlayerPrefs.SetString("MyPlane103", "0,0,0,0");
 
-            TPCommonManager.s_itemBomb.itemNumber += 10;
+            TPCommonManager.s_TPGameManager.SetIntPlayerPrefs((int)E_PlayCount.E_SKILLCOUNT, 10);
 
             //僚机可能已经通过其他途径获得，所以要判断雇佣
             TPWingman tempWingman = TPCommonManager.s_wingmanInfo[4];
@@ -46,7 +46,7 @@ public class TPTyrantMenu : MonoBehaviour
         {
             PlayerPrefs.SetString("MyPlane102", "0,0,0,0");
 
-            TPCommonManager.s_itemBomb.itemNumber += 5;
+            TPCommonManager.s_TPGameManager.SetIntPlayerPrefs((int)E_PlayCount.E_SKILLCOUNT, 5);
 
             //僚机可能已经通过其他途径获得，所以要判断雇佣
             TPWingman tempWingman = TPCommonManager.s_wingmanInfo[3];

@@ -307,6 +307,8 @@ public class TPUIManager : MonoBehaviour
         else if (type == E_UIType.PLAYER)
         {
             go.SetActive(true);
+            // Kept through the level load that the main screen asks for, as UI Root is.
+            DontDestroyOnLoad(go);
         }
 
         go.transform.localScale = scale;

@@ -159,12 +159,20 @@ public class FightTests
         Assert.NotNull(World.Find("GameEndUI/HighScore"));
         World.Click("AgainBtn");
         Assert.True(World.Find("loadUI") != null && World.Find("GameEndUI") == null && Time.timeScale == 1f);
+    }
 
+    [Fact]
+    public void ReturnFromAFightShowsTheShipOnTheMainScreen()
+    {
+        // The ship outlives the level load that the main screen asks for.
+        World.Start();
         Engine.Run(4);
         TPFightingUI.fightUI.OnSendMsgOfGameOver();
         Engine.Step();
         World.Click("ReturnBtn");
+        Engine.Step();
         Assert.True(World.Find("mainUI") != null && World.Find("GameEndUI") == null && Time.timeScale == 1f);
+        Assert.NotNull(World.Find("Player/PlayerShow/Plane101"));
     }
 
     [Fact]

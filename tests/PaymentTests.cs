@@ -111,7 +111,7 @@ public class PaymentTests
         World.Click("BuyPlaneUI(Clone)/ok");
         Assert.Null(World.Find("BuyPlaneUI(Clone)"));
         Assert.False(TPCommonManager.s_isPayObject);
-        Assert.Equal(5, TPCommonManager.s_itemBomb.itemNumber);
+        Assert.Equal(5, PlayerPrefs.GetInt("PlayerBoom"));
         Assert.Equal("1", Saved("Wingman.xml", "RECORDS/Wingman[@id='3']/Buy"));
         Assert.Equal("7", Saved("Debris.xml", "RECORDS/Debris[@id='1']/number"));
         TPCommonManager.s_debris[1].number = 8;
@@ -125,6 +125,23 @@ public class PaymentTests
     }
 
     [Fact]
+    public void UpgradeButtonOffersAPlaneNotOwnedAgain()
+    {
+        // A declined plane is had only by paying, not by upgrading it.
+        World.MainScreen();
+        World.Click("RightBtn");
+        World.Click("BuyPlaneUI(Clone)/no");
+        World.Click("UpBtn");
+        Assert.Null(World.Find("UpMenu"));
+        Assert.Equal("月火战机", World.Label("BuyPlaneUI(Clone)/Name"));
+        Assert.False(PlayerPrefs.HasKey("MyPlane102"));
+        AndroidJavaObject.AnswerPaid("success");
+        World.Click("BuyPlaneUI(Clone)/ok");
+        World.Click("UpBtn");
+        Assert.NotNull(World.Find("UpMenu"));
+    }
+
+    [Fact]
     public void TyrantMenuRefusesOwnedPlaneAndSellsTheOther()
     {
         // Job 12: TPTyrantMenu.
@@ -135,12 +152,27 @@ public class PaymentTests
         World.Click("BuyBtn1");
         Assert.Equal("已拥有战机！\n支付失败！", World.Label("ReminderShow(Clone)/Label"));
         World.Click("BuyBtn2");
-        Assert.Equal(10, TPCommonManager.s_itemBomb.itemNumber);
+        Assert.Equal(10, PlayerPrefs.GetInt("PlayerBoom"));
         Assert.True(PlayerPrefs.HasKey("MyPlane103"));
         Assert.True(TPCommonManager.s_wingmanInfo[4].isOwn == 1 && TPCommonManager.s_wingmanInfo[3].isOwn == 0);
         Assert.Equal("1", Saved("Wingman.xml", "RECORDS/Wingman[@id='4']/Buy"));
         World.Click("BackBtn");
         Assert.NotNull(World.Find("mainUI"));
+    }
+
+    [Fact]
+    public void BombsBoughtInTheTyrantMenuReachTheFight()
+    {
+        // Bought bombs are saved as every other bomb source saves them.
+        World.MainScreen();
+        AndroidJavaObject.AnswerPaid("success");
+        World.Click("TyrantBtn");
+        World.Click("BuyBtn1");
+        World.Click("BackBtn");
+        World.Click("UpBtn");
+        World.Click("BeginBtn");
+        Engine.Run(4);
+        Assert.Equal("5", World.Label("BoomBtn/Num"));
     }
 
     [Fact]

@@ -107,8 +107,6 @@ namespace UnityEngine
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
             return n == 0f ? identity : new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
         }
-
-        public override string ToString() => new Vector4(x, y, z, w).ToString();
     }
 
     public struct Color
