@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Drives sprite and legacy Animation playback plus effects, and forwards every call to TPAnimation
-/// components on m_childObj.
+/// Drives sprite and legacy Animation playback plus effects, and forwards its calls to TPAnimation
+/// components on m_childObj; a legacy clip call is forwarded only when this object has that clip.
 /// </summary>
 public class TPAnimation : MonoBehaviour
 {
@@ -384,7 +384,7 @@ public class TPAnimation : MonoBehaviour
                 {
                     // Number of flash cycles, truncated toward zero; m_flashTime 1 and interval
                     // 0.2 give 1/0.4 = 2.5, so 2 flashes, with at least 1.
-                    m_flashCount = int.Parse((m_flashTime / (m_colorIntervalTime * 2)).ToString().Split('.')[0]);
+                    m_flashCount = (int)(m_flashTime / (m_colorIntervalTime * 2));
                     if (0 == m_flashCount)
                     {
                         m_flashCount = 1;

@@ -100,6 +100,8 @@ public class TPPlayerShow : MonoBehaviour {
     private void OnChangePlane(int id, int type)//展示飞机
     {
         if (m_player.Length <= 0) return;
+        // A plane still waiting to show is dropped for the new one.
+        StopAllCoroutines();
         m_planeID = id;
         for (int i = 0; i < m_player.Length; i++)
         {

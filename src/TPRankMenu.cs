@@ -155,7 +155,7 @@ public class TPRankMenu : MonoBehaviour
             {
                 TPCommonManager.s_loginPara.playerRank = m_rankData.playerRank;
 
-                if (TPCommonManager.s_loginPara.playerRank.groupId == 51)
+                if (TPCommonManager.s_loginPara.playerRank.groupId >= 51 || TPCommonManager.s_loginPara.playerRank.groupId <= 0)
                 {
                     RefreshOnceLadderRankData(TPCommonManager.s_loginPara.playerRank);
                 }
@@ -221,7 +221,7 @@ public class TPRankMenu : MonoBehaviour
                         {
                             m_rankData.playerRanks[i].rank = 1;
                         }
-                        TPCommonManager.s_rankData.Add(m_rankData.playerRanks[i].rank, m_rankData.playerRanks[i]);
+                        TPCommonManager.s_rankData[m_rankData.playerRanks[i].rank] = m_rankData.playerRanks[i];
                     }
 
                     RefreshLadderData(isHero);

@@ -83,10 +83,9 @@ public class TPRevive : MonoBehaviour
         {
             return;
         }
-        TPCommonManager.s_isPayObject = true;
-        // The lock is set before this return, so a new player's pop-up stays locked until a
-        // payment result clears it.
+        // A new player is not asked to pay, and the lock is set only for a payment request.
         if (TPCommonManager.s_isNewPlayer) return;
+        TPCommonManager.s_isPayObject = true;
         TPCommonManager.s_TPGameManager.MyPayExpend("0006");
     }
 

@@ -68,9 +68,10 @@ public class TPSelectorNode : TPBehaviourTreeInternalNode
         }
 
         // Checked after the rearm so an empty selector returns SUCCESS instead of indexing an
-        // empty array.
+        // empty array; it stays unstarted, so the next call does the same.
         if (m_childrenlist.Length == 0)
         {
+            m_currentPosition = -1;
             return E_BEHAVIOUR_STATUS.SUCCESS;
         }
 

@@ -108,6 +108,7 @@ public class TPSetUI : MonoBehaviour {
                 break;
             case "logoutBtn":
                 //退出游戏时删除缓存 
+                Destroy(m_obj.GetComponent<BoxCollider>());
                 TPCommonManager.s_isLoginOut = true;
                 // The saved logout flag lets the next launch tell that the player logged out.
                 PlayerPrefs.SetInt("LoginOut", 1);

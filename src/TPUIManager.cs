@@ -776,9 +776,8 @@ public class TPUIManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call toggles the tween. If a tween is present it is removed, leaving the bar where it
-    /// is. Otherwise a new tween slides the bar: type 0 moves it from y 518 down to 440, any other
-    /// value moves it back up.
+    /// Each call replaces the tween with a new one that slides the bar: type 0 moves it from y 518
+    /// down to 440, any other value moves it back up.
     /// </summary>
     public static void ShowTopUI(int type)
     {
@@ -791,25 +790,23 @@ public class TPUIManager : MonoBehaviour
             {
                 Destroy(tp);
             }
+
+            tp = m_topUI.transform.FindChild("Top").gameObject.AddComponent<TweenPosition>();
+
+            if (type == 0)
+            {
+
+                tp.from = new Vector3(0, 518.0f);
+                tp.to = new Vector3(0, 440);
+
+                tp.duration = 0.5f;
+
+            }
             else
             {
-                tp = m_topUI.transform.FindChild("Top").gameObject.AddComponent<TweenPosition>();
-
-                if (type == 0)
-                {
-
-                    tp.from = new Vector3(0, 518.0f);
-                    tp.to = new Vector3(0, 440);
-
-                    tp.duration = 0.5f;
-
-                }
-                else
-                {
-                    tp.from = new Vector3(0, 440);
-                    tp.to = new Vector3(0, 518.0f);
-                    tp.duration = 0.5f;
-                }
+                tp.from = new Vector3(0, 440);
+                tp.to = new Vector3(0, 518.0f);
+                tp.duration = 0.5f;
             }
         }
     }
@@ -900,10 +897,12 @@ public class TPUIManager : MonoBehaviour
 
 
         // A successful login that has not been logged out skips the login screen and opens the
-        // main screen. That screen is cached under MAINUI while m_nowUIType stays LOGINUI.
+        // main screen with its ship and top bar, while m_nowUIType stays LOGINUI.
         if (TPCommonManager.s_loginPara != null && TPCommonManager.s_loginPara.result == 1 && !TPCommonManager.s_isLoginOut)
         {
             OnGetUILoad(E_UIType.MAINUI);
+            CreatePlayer();
+            OnTopUI();
         }
         else
         {

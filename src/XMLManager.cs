@@ -6,8 +6,8 @@ using System.Xml;
 using UnityEngine;
 
 /// <summary>
-/// Lazily created singleton, not thread-guarded; both loaders assign xmlDebrisDoc, whichever file
-/// they read.
+/// Lazily created singleton, not thread-guarded; each loader returns the document it read, which
+/// its caller keeps.
 /// </summary>
 public class XMLManager
 {
@@ -34,7 +34,7 @@ public class XMLManager
 
     private XmlDocument loadXML(string fileName)
     {
-        xmlDebrisDoc = new XmlDocument();
+        XmlDocument xmlDebrisDoc = new XmlDocument();
         xmlDebrisDoc.XmlResolver = null;
 
         // Extension is dropped because Resources.Load takes paths without it; "a.b.xml" becomes
@@ -51,7 +51,7 @@ public class XMLManager
     /// <returns></returns>
     private XmlDocument loadDataPathXML(string fileName)
     {
-        xmlDebrisDoc = new XmlDocument();
+        XmlDocument xmlDebrisDoc = new XmlDocument();
         xmlDebrisDoc.XmlResolver = null;
         // Reads the copy in persistentDataPath if present; otherwise the bundled resource is
         // loaded and saved there, so later reads and writes use that copy.

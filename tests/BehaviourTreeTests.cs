@@ -69,7 +69,9 @@ public class BehaviourTreeTests
         TPSelectorNode last = Node<TPSelectorNode>(Leaf(S.FAILURE), Leaf(S.RUNNING, S.FAILURE));
         Assert.Equal(S.RUNNING, last.Execute());
         Assert.Equal(S.FAILURE, last.Execute());
-        Assert.Equal(S.SUCCESS, Node<TPSelectorNode>().Execute());
+        TPSelectorNode empty = Node<TPSelectorNode>();
+        Assert.Equal(S.SUCCESS, empty.Execute());
+        Assert.Equal(S.SUCCESS, empty.Execute());
     }
 
     // Job 28: the parallel node's four modes weigh every child.

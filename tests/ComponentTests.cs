@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -64,6 +65,10 @@ public class ComponentTests
         TPDataManager.Instance().OnInitDebrisData();
         TPDataManager.Instance().OnInitWingmanData();
         Assert.Equal(7, TPCommonManager.s_debris[2].number);
+        TPCommonManager.s_debris[2].number = 8;
+        XMLManager.GetInstances().WriteDebrisFile();
+        TPDataManager.Instance().OnInitDebrisData();
+        Assert.Equal(8, TPCommonManager.s_debris[2].number);
         Assert.Equal(5, TPCommonManager.s_wingmanInfo[3].seriaID);
         Assert.Equal(1, TPCommonManager.s_wingmanInfo[3].isOwn);
         Assert.Equal(3, PlayerPrefs.GetInt("FightPet"));
@@ -199,7 +204,10 @@ public class ComponentTests
         Assert.True(new Color(1, 0.6f, 0.6f, 1) == sprite.color);
         Engine.Run(0.25f);
         Assert.True(Color.white == sprite.color);
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         anim.PlayFlash(E_HurtFlashType.Itween);
+        CultureInfo.CurrentCulture = culture;
         int flashes = 0;
         bool tinted = false;
         for (int i = 0; i < 45; i++)

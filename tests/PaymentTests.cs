@@ -282,6 +282,8 @@ public class PaymentTests
         TPCommonManager.s_TPGameManager.OnCreateUI(E_UIType.REVIVEUI);
         Engine.Step();
         Assert.Equal("你已经超过了你的最佳纪录", World.Label("NreviveUI/Info"));
+        TPCommonManager.s_isNewPlayer = true;
+        World.Click("NreviveUI/PayBtn");
         World.Click("NreviveUI/RetBtn");
         Assert.Null(World.Find("NreviveUI"));
         Assert.NotNull(World.Find("GameEndUI"));

@@ -90,6 +90,11 @@ public class StartTests
         ui.OnCreateUI(E_UIType.QUITUI);
         Engine.Step();
         Assert.Equal(2, count("QuitUI"));
+        ui.OnDestroyUI();
+        TPCommonManager.s_loginPara = new TPLoginPara { result = 1 };
+        ui.OnCreateUI(E_UIType.LOGINUI);
+        Engine.Step();
+        Assert.Equal(3, count("mainUI") + count("Player") + count("GoldShow"));
     }
 
     [Fact]
@@ -110,9 +115,6 @@ public class StartTests
         TPUIManager.ShowTopUI(0);
         Engine.Run(0.6f);
         Assert.Equal(440f, top.localPosition.y, 3);
-        TPUIManager.ShowTopUI(1);
-        Engine.Step();
-        Assert.Null(top.GetComponent<TweenPosition>());
         TPUIManager.ShowTopUI(1);
         Engine.Run(0.6f);
         Assert.Equal(518f, top.localPosition.y, 3);
@@ -206,6 +208,7 @@ public class StartTests
         World.Click("RightBtn");
         World.Click("LeftBtn");
         Engine.Run(0.6f);
+        Assert.Null(World.Find("PlayerShow/Plane102"));
         Transform anchor = World.Find("Plane101/anchor2").transform;
         Assert.Equal(1, anchor.childCount);
         Assert.Equal("an2:1013", anchor.GetChild(0).name);

@@ -90,6 +90,7 @@ namespace UnityEngine
 
         /// <summary>Stops this behaviour's coroutines made by the iterator method of that name.</summary>
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, methodName);
+        public void StopAllCoroutines() => Engine.StopCoroutines(this, null);
         public static void print(object message) => Debug.Log(message);
     }
 
