@@ -33,8 +33,7 @@ public class TPConditionNode : TPBehaviourTreeInternalNode
             return E_BEHAVIOUR_STATUS.SUCCESS;
         }
 
-        E_BEHAVIOUR_STATUS m_flag = m_childrenlist[0].Execute();
-        return m_flag;
+        return m_childrenlist[0].Execute();
     }
 
 }

@@ -79,7 +79,7 @@ public class TPLoadUI : MonoBehaviour {
             {
                 // With count 3, sprite 1 gets 1 + (1 - 3)/10 = 0.8 and sprite 5 gets 1 + (5 - 3 -
                 // 8)/10 = 0.4.
-                m_num = (float)((i - m_countForScroll)) / 10;
+                m_num = (float)(i - m_countForScroll) / 10;
             }
             else
             {

@@ -398,8 +398,7 @@ public class TPRankMenu : MonoBehaviour
             }
         }
 
-        string emailText = info.name;
-        oneRank.FindChild("Name").GetComponent<UILabel>().text = emailText;
+        oneRank.FindChild("Name").GetComponent<UILabel>().text = info.name;
 
         //分数
         TPImageReplaceWord.ShowScore(string.Empty + info.score, oneRank.FindChild("Score").gameObject, 4, 2, 1f, false);

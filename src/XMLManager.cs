@@ -34,15 +34,15 @@ public class XMLManager
 
     private XmlDocument loadXML(string fileName)
     {
-        XmlDocument xmlDebrisDoc = new XmlDocument();
-        xmlDebrisDoc.XmlResolver = null;
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
 
         // Extension is dropped because Resources.Load takes paths without it; "a.b.xml" becomes
         // "Config/a".
         string pathName = "Config/" + fileName.Split('.')[0];
         string load = Resources.Load(pathName).ToString();
-        xmlDebrisDoc.LoadXml(load);
-        return xmlDebrisDoc;
+        xmlDoc.LoadXml(load);
+        return xmlDoc;
     }
 
     /// <summary>
@@ -51,8 +51,8 @@ public class XMLManager
     /// <returns></returns>
     private XmlDocument loadDataPathXML(string fileName)
     {
-        XmlDocument xmlDebrisDoc = new XmlDocument();
-        xmlDebrisDoc.XmlResolver = null;
+        XmlDocument xmlDoc = new XmlDocument();
+        xmlDoc.XmlResolver = null;
         // Reads the copy in persistentDataPath if present; otherwise the bundled resource is
         // loaded and saved there, so later reads and writes use that copy.
         string newpath = m_baseConfig + "/" + fileName;
@@ -74,18 +74,18 @@ public class XMLManager
                     stb.Append(chars, 0, charCount);
                 }
 
-                xmlDebrisDoc.LoadXml(stb.ToString());
+                xmlDoc.LoadXml(stb.ToString());
             }
         }
         else
         {
             string fileNameNew = fileName.Split('.')[0];
             string load = Resources.Load(fileNameNew).ToString();
-            xmlDebrisDoc.LoadXml(load);
-            xmlDebrisDoc.Save(newpath);
+            xmlDoc.LoadXml(load);
+            xmlDoc.Save(newpath);
         }
 
-        return xmlDebrisDoc;
+        return xmlDoc;
     }
 
     public enum E_XMLFILETYPE
@@ -220,7 +220,7 @@ public class XMLManager
                 // With fireAdd 0.5, s_fireAddOfPet is 50; the second value divides by 1000 as
                 // stored.
                 TPCommonManager.s_fireAddOfPet = (int)(wingman.fireAdd * 100);
-                TPCommonManager.s_fireAdditionOfPet = (float)(wingman.fireAdd / 1000);
+                TPCommonManager.s_fireAdditionOfPet = wingman.fireAdd / 1000;
             }
 
             TPCommonManager.s_wingmanInfo.Add(wingman.wingmanID, wingman);

@@ -36,7 +36,7 @@ public class BehaviourTreeTests
         return node;
     }
 
-    // Job 28: the sequence resumes a running child and starts over after failure or success.
+    // The sequence resumes a running child and starts over after failure or success.
     [Fact]
     public void SequenceResumesAndRearms()
     {
@@ -52,7 +52,7 @@ public class BehaviourTreeTests
         Assert.Equal(S.SUCCESS, Node<TPSequenceNode>().Execute());
     }
 
-    // Job 28: the selector resumes a running child, moves on after failure, starts over after success.
+    // The selector resumes a running child, moves on after failure, starts over after success.
     [Fact]
     public void SelectorResumesAndRearms()
     {
@@ -74,7 +74,7 @@ public class BehaviourTreeTests
         Assert.Equal(S.SUCCESS, empty.Execute());
     }
 
-    // Job 28: the parallel node's four modes weigh every child.
+    // The parallel node's four modes weigh every child.
     [Fact]
     public void ParallelModesWeighEveryChild()
     {
@@ -97,7 +97,7 @@ public class BehaviourTreeTests
         }
     }
 
-    // Job 28: circulation repeats its passes, condition follows its first child, sequence-for-all runs all.
+    // Circulation repeats its passes, condition follows its first child, sequence-for-all runs all.
     [Fact]
     public void CirculationConditionAndSequenceForAll()
     {
@@ -131,7 +131,7 @@ public class BehaviourTreeTests
         Assert.Equal(S.SUCCESS, all.Execute());
     }
 
-    // Job 28: TPShowEffectUI inits its tree on Awake and runs it each frame.
+    // TPShowEffectUI inits its tree on Awake and runs it each frame.
     [Fact]
     public void ShowEffectUIRunsTreeEachFrame()
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 public class ComponentTests
 {
-    // Job 25: TPUIManager's prefs calls clamp at 0, keep gold, spend stored lives first and save.
+    // TPUIManager's prefs calls clamp at 0, keep gold, spend stored lives first and save.
     [Fact]
     public void PlayerPrefsCalls()
     {
@@ -44,7 +44,7 @@ public class ComponentTests
         Assert.True(PlayerPrefs.HasKey("PlayerGold"));
     }
 
-    // Job 26: login copies the save files into persistentDataPath; writes change that copy and reads use it.
+    // Login copies the save files into persistentDataPath; writes change that copy and reads use it.
     [Fact]
     public void SaveFilesCopiedWrittenAndRead()
     {
@@ -75,7 +75,7 @@ public class ComponentTests
         Assert.Equal((int)(fireAdd * 100), TPCommonManager.s_fireAddOfPet);
     }
 
-    // Job 27: ShowScore draws fresh glyphs (at most 7) or places the reused create0.. children.
+    // ShowScore draws fresh glyphs (at most 7) or places the reused create0.. children.
     [Fact]
     public void ShowScoreFreshAndReused()
     {
@@ -114,7 +114,7 @@ public class ComponentTests
         Assert.Equal(new Vector3(11, 20, 0), c1.Find("2").localScale);
     }
 
-    // Job 27: glyph positions for directions 1-3 and a single glyph; ShowPlane's icon row.
+    // Glyph positions for directions 1-3 and a single glyph; ShowPlane's icon row.
     [Fact]
     public void GlyphPositionsAndPlaneIcons()
     {
@@ -145,7 +145,7 @@ public class ComponentTests
         Assert.Equal(0, row.transform.childCount);
     }
 
-    // Job 29: TPAnimation plays by type on itself and its children, queues legacy clips, spawns effects, flashes.
+    // TPAnimation plays by type on itself and its children, queues legacy clips, spawns effects, flashes.
     [Fact]
     public void AnimationTypesQueueEffectAndFlash()
     {
@@ -220,7 +220,7 @@ public class ComponentTests
         Assert.False(tinted);
     }
 
-    // Job 29: TPEffect once is destroyed when its clip completes; ping-pong and loop are kept.
+    // TPEffect once is destroyed when its clip completes; ping-pong and loop are kept.
     [Fact]
     public void EffectOnceDestroyedOthersKept()
     {
@@ -243,7 +243,7 @@ public class ComponentTests
         Assert.True(fx[1] != null && fx[2] != null);
     }
 
-    // Job 30: NumScaleChangeManager scales out and back, ScrollUV scrolls with time, TPRound turns each frame.
+    // NumScaleChangeManager scales out and back, ScrollUV scrolls with time, TPRound turns each frame.
     [Fact]
     public void ScaleScrollAndRound()
     {

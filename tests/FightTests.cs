@@ -8,7 +8,7 @@ public class FightTests
     [Fact]
     public void BombButtonAndGameOver()
     {
-        // job 18: fight UI bomb button and game over
+        // Fight UI bomb button and game over
         World.Start();
         Engine.Run(4);
         TPFightingUI fight = TPFightingUI.fightUI;
@@ -59,7 +59,7 @@ public class FightTests
     [Fact]
     public void NameEntryChecksLengthAndUploads()
     {
-        // job 19: name entry
+        // Name entry
         World.Start();
         Engine.Run(4);
         GameServer server = World.StartServer();
@@ -97,7 +97,7 @@ public class FightTests
     [Fact]
     public void ReconnectionRetriesOrGoesOn()
     {
-        // job 20: reconnection
+        // Reconnection
         World.Start();
         Engine.Run(4);
         GameServer server = World.StartServer();
@@ -133,7 +133,7 @@ public class FightTests
     [Fact]
     public void GameEndShowsScoreAndLeaves()
     {
-        // job 21: game end
+        // Game end
         World.Start();
         Engine.Run(4);
         PlayerPrefs.SetInt("UserMaxScore", 100);
@@ -178,7 +178,7 @@ public class FightTests
     [Fact]
     public void NewbieGuideRunsToMainScreen()
     {
-        // job 22: newbie guide
+        // Newbie guide
         World.Start();
         Engine.Run(4);
         GameObject camera = new GameObject("FightCamera");

@@ -18,7 +18,7 @@ public class PaymentTests
     [Fact]
     public void PayAnswerClearsLockRaisesEventAndReportsAmountOnlyOnSuccess()
     {
-        // Job 8: MyPayExpend, resultMessgae, PayReturnEvent, analytics.
+        // MyPayExpend, resultMessgae, PayReturnEvent, analytics.
         World.MainScreen();
         List<string> answers = new List<string>();
         TPUIManager.PayReturnHandle handler = (r, c) => answers.Add(r + ";" + c);
@@ -53,7 +53,7 @@ public class PaymentTests
     [Fact]
     public void BuyGoldAddsEachPackAndGoesBackByEachSceneName()
     {
-        // Job 9: TPBuyGoldMenu.
+        // TPBuyGoldMenu.
         World.MainScreen();
         World.Click("mainUI/GoldBtn");
         AndroidJavaObject.AnswerPaid("success");
@@ -81,7 +81,7 @@ public class PaymentTests
     [Fact]
     public void GoldSupplyAddsGoldOnSuccessAndCloses()
     {
-        // Job 10: TPGoldSupply.
+        // TPGoldSupply.
         World.MainScreen();
         World.Click("GoldShow/Top/GoldBtn");
         AndroidJavaObject.AnswerPaid("success");
@@ -98,7 +98,7 @@ public class PaymentTests
     [Fact]
     public void BuyPlaneFromMainScreenUnlocksPlaneAndWingman()
     {
-        // Job 11: TPBuyPlaneShow.
+        // TPBuyPlaneShow.
         World.MainScreen();
         World.Click("RightBtn");
         World.Click("BuyPlaneUI(Clone)/no");
@@ -144,7 +144,7 @@ public class PaymentTests
     [Fact]
     public void TyrantMenuRefusesOwnedPlaneAndSellsTheOther()
     {
-        // Job 12: TPTyrantMenu.
+        // TPTyrantMenu.
         World.MainScreen();
         PlayerPrefs.SetString("MyPlane102", "0,0,0,0");
         AndroidJavaObject.AnswerPaid("success");
@@ -178,7 +178,7 @@ public class PaymentTests
     [Fact]
     public void DailyGiftFromMainScreenAndAfterGameEnd()
     {
-        // Job 13: TPEveryLoginMenu, both prefabs.
+        // TPEveryLoginMenu, both prefabs.
         World.MainScreen();
         AndroidJavaObject.AnswerPaid("success");
         World.Click("GiftBtn");
@@ -209,7 +209,7 @@ public class PaymentTests
     [Fact]
     public void BuyBombPausesTimeAndAddsPackToFight()
     {
-        // Job 14: TPBuyBoom.
+        // TPBuyBoom.
         World.MainScreen();
         Application.LoadLevel(1);
         Engine.Step();
@@ -234,7 +234,7 @@ public class PaymentTests
     [Fact]
     public void ParseReportsEachButton()
     {
-        // Job 15: TPParse.
+        // TPParse.
         World.MainScreen();
         List<int> results = new List<int>();
         TPParse.DelegateParse handler = r => results.Add(r);
@@ -261,7 +261,7 @@ public class PaymentTests
     [Fact]
     public void ReviveShowsBestRecordTextPaysLivesAndDeclineEndsFight()
     {
-        // Job 16: TPRevive.
+        // TPRevive.
         World.MainScreen();
         Application.LoadLevel(1);
         Engine.Step();

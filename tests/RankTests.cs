@@ -10,7 +10,7 @@ public class RankTests
     [Fact]
     public void RankMenuShowsGroupsFromServer()
     {
-        // job 23: rank menu against the server stand-in
+        // Rank menu against the server stand-in
         World.MainScreen();
         string json = "[{\"id\":126,\"name\":\"Ace\",\"score\":1885,\"planeId\":102,\"groupId\":2}";
         for (int i = 1; i <= 46; i++)
@@ -78,7 +78,7 @@ public class RankTests
     [Fact]
     public void PlaneUpgradeButtonPrintsResultAfterTwoSeconds()
     {
-        // job 31: plane upgrade request
+        // Plane upgrade request
         World.Reset();
         GameServer server = World.StartServer("[{\"id\":126,\"name\":\"Ace\",\"score\":500,\"planeId\":101,\"groupId\":1}]");
         TcpListener quiet = new TcpListener(IPAddress.Loopback, new Uri(server.BaseUrl).Port);

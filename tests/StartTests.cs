@@ -9,7 +9,7 @@ public class StartTests
     [Fact]
     public void LoginSetsUpANewPlayerForLoadingAndBringsAReturningOneToMain()
     {
-        // job 1: launch and login
+        // Launch and login
         World.Start();
         Assert.NotNull(World.Find("loginUI"));
         Assert.Equal(3000, PlayerPrefs.GetInt("PlayerGold"));
@@ -34,7 +34,7 @@ public class StartTests
     [Fact]
     public void LoginRefillsBossTriesOnANewDayAndKeepsThemThroughTheDay()
     {
-        // job 1: the daily boss tries
+        // The daily boss tries
         World.Start();
         Assert.Equal(5, PlayerPrefs.GetInt("BossCount"));
         World.Reset();
@@ -56,7 +56,7 @@ public class StartTests
     [Fact]
     public void ScreenManagerKeepsOneOfEachScreenFromItsPrefab()
     {
-        // job 2: OnCreateUI, OnDestroyUI, OnRemoveType
+        // OnCreateUI, OnDestroyUI, OnRemoveType
         GameObject root = World.MainScreen();
         TPUIManager ui = TPCommonManager.s_TPGameManager;
         ui.OnDestroyUI();
@@ -100,7 +100,7 @@ public class StartTests
     [Fact]
     public void ScreenManagerShowsMessagesPopUpsTheTopBarAndJudgesGameOver()
     {
-        // job 2: CreateLabelShow, CreateNoGoldMenu, ShowTopUI, Shake, OnIsGameOver, OnIsBossGameOver
+        // CreateLabelShow, CreateNoGoldMenu, ShowTopUI, Shake, OnIsGameOver, OnIsBossGameOver
         World.MainScreen();
         TPUIManager ui = TPCommonManager.s_TPGameManager;
         ui.CreateLabelShow("hello");
@@ -145,7 +145,7 @@ public class StartTests
     [Fact]
     public void MainScreenOpensScreensWhoseBackButtonsReturnToIt()
     {
-        // job 3: the main screen's buttons
+        // The main screen's buttons
         World.MainScreen();
         World.Click("GiftBtn");
         Assert.NotNull(World.Find("EveryDayUI(Clone)"));
@@ -169,7 +169,7 @@ public class StartTests
     [Fact]
     public void MainScreenSwitchesPlanesAndOffersTheOnesNotOwned()
     {
-        // job 3: plane switch
+        // Plane switch
         World.MainScreen();
         PlayerPrefs.SetString("MyPlane103", "0,0,0,0");
         World.Click("RightBtn");
@@ -196,7 +196,7 @@ public class StartTests
     [Fact]
     public void ShipShowsTheSelectedPlaneWithItsFightPet()
     {
-        // job 4: the ship and its fight pet
+        // The ship and its fight pet
         World.MainScreen();
         Assert.Equal(0, World.Find("Plane101/anchor1").transform.childCount);
         PlayerPrefs.SetInt("FightPet", 2);
@@ -217,7 +217,7 @@ public class StartTests
     [Fact]
     public void GoldBarShowsAndChangesGoldAndOffersTheGoldSupply()
     {
-        // job 5: the gold bar
+        // The gold bar
         World.MainScreen();
         TPCommonManager.s_goldShowManager.ShowChangeGold(-500);
         Assert.Equal("2500", World.Label("GoldLabel"));
@@ -234,7 +234,7 @@ public class StartTests
     [Fact]
     public void SettingsKeepTheTogglesThatTheAudioFollowsSlideAboutGoBackAndLogOut()
     {
-        // job 6: settings
+        // Settings
         AudioSource[] audio = World.MainScreen().GetComponentsInChildren<AudioSource>();
         Assert.True(audio[0].isPlaying);
         World.Click("mainUI/SetBtn");
@@ -271,7 +271,7 @@ public class StartTests
     [Fact]
     public void UpgradeMenuSpendsGoldOnLevelsAndBeginsTheFight()
     {
-        // job 7: the upgrade menu
+        // The upgrade menu
         World.MainScreen();
         PlayerPrefs.SetString("MyPlane101", "9,1,0,0");
         World.Click("UpBtn");
@@ -295,7 +295,7 @@ public class StartTests
     [Fact]
     public void LoadingScreenAnimatesLoadsTheLevelAndOpensTheFight()
     {
-        // job 17: the loading screen
+        // The loading screen
         World.Start();
         Engine.Run(2.05f);
         Assert.Equal(13, TPCommonManager.s_level);
@@ -314,7 +314,7 @@ public class StartTests
     [Fact]
     public void QuitDialogQuitsOnOkAndClosesOnCancel()
     {
-        // job 24: the quit dialog
+        // The quit dialog
         World.MainScreen();
         World.Click("QuitBtn");
         World.Click("QuitUI/cancel");
@@ -328,7 +328,7 @@ public class StartTests
     [Fact]
     public void AnalyticsSessionPausesAndResumesWithTheApp()
     {
-        // job 32: analytics pause and resume
+        // Analytics pause and resume
         World.MainScreen();
         Engine.Pause(true);
         Engine.Pause(false);
